@@ -200,6 +200,8 @@ namespace GartaTixWASM
         private Dictionary<string, WXFeedbackButton> _feedbackBtnDict = new Dictionary<string, WXFeedbackButton>();
         #endregion
         #region Privacy
+        private Action<string> _onNeedPrivacyAuthorization;
+
         private static void OnNeedPrivacyAuthorizationCallback()
         {
             Debug.LogWarning(ErrorMessage.NoElimination());
@@ -241,6 +243,8 @@ namespace GartaTixWASM
         #endregion
 
         #region BLECharacteristicValueChange
+        private static Action<OnBLECharacteristicValueChangeListenerResult> _onBLECharacteristicValueChangeCallback;
+
         public static void WX_RegisterOnBLECharacteristicValueChangeCallback(OnBLECharacteristicValueChangeCallback callback)
         {
             Debug.LogWarning(ErrorMessage.NoElimination());
@@ -293,6 +297,12 @@ namespace GartaTixWASM
         #endregion
 
         #region Gyroscope
+        private static Dictionary<string, StartGyroscopeOption> _startGyroscopeOptions;
+
+        private static Dictionary<string, StopGyroscopeOption> _stopGyroscopeOptions;
+
+        private static Action<OnGyroscopeChangeListenerResult> _onGyroscopeChangeListenerCallback;
+
         public static void WX_RegisterStartGyroscopeCallback(StartGyroscopeCallback callback)
         {
             Debug.LogWarning(ErrorMessage.NoElimination());
@@ -701,6 +711,20 @@ namespace GartaTixWASM
         where T:struct
         {
             return (T)Marshal.PtrToStructure(ptr, typeof(T));
+        }
+
+        /// <summary>
+        /// The id is the table's count, counted up while that id is still pending, so a fresh
+        /// table's first request takes "0".
+        /// </summary>
+        private static string GetCallbackId<T>(Dictionary<string, T> dict)
+        {
+            int id = dict.Count;
+            while (dict.ContainsKey(id.ToString()))
+            {
+                id++;
+            }
+            return id.ToString();
         }
     }
 }

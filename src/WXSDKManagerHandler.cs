@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.Networking;
 using LitJson;
 
 
@@ -10,6 +9,7 @@ namespace GartaTixWASM
     public partial class WXSDKManagerHandler : MonoBehaviour
     {
         #region StartDeviceMotionListening
+        private Dictionary<string, StartDeviceMotionListeningOption> bi;
     
         public void StartDeviceMotionListeningCallback(string msg)
         {
@@ -124,6 +124,7 @@ namespace GartaTixWASM
         }
         #endregion
         #region StopAccelerometer
+        private Dictionary<string, StopAccelerometerOption> bJ;
     
         /// <summary>
         /// This follows the same dispatch rules as the motion-listening callback: complete clears
@@ -224,6 +225,7 @@ namespace GartaTixWASM
         }
         #endregion
         #region StopBeaconDiscovery
+        private Dictionary<string, StopBeaconDiscoveryOption> bj;
     
         /// <summary>
         /// Results here are parsed as BeaconError rather than the general result type, for success
@@ -324,6 +326,7 @@ namespace GartaTixWASM
         }
         #endregion
         #region StopBluetoothDevicesDiscovery
+        private Dictionary<string, StopBluetoothDevicesDiscoveryOption> bK;
     
         /// <summary>
         /// Results here are parsed as BluetoothError for all three outcomes.
@@ -422,6 +425,7 @@ namespace GartaTixWASM
         }
         #endregion
         #region StopCompass
+        private Dictionary<string, StopCompassOption> bk;
     
         /// <summary>
         /// This uses the same dispatch and removal rules as the other callbacks in this file.
@@ -520,6 +524,7 @@ namespace GartaTixWASM
         }
         #endregion
         #region StopDeviceMotionListening
+        private Dictionary<string, StopDeviceMotionListeningOption> bL;
     
         /// <summary>
         /// This uses the same dispatch and removal rules as the other callbacks in this file.
@@ -618,6 +623,7 @@ namespace GartaTixWASM
         }
         #endregion
         #region StopFaceDetect
+        private Dictionary<string, StopFaceDetectOption> bl;
     
         /// <summary>
         /// This uses the same dispatch and removal rules as the other callbacks in this file.
@@ -715,6 +721,7 @@ namespace GartaTixWASM
         }
         #endregion
         #region UpdateKeyboard
+        private Dictionary<string, UpdateKeyboardOption> bM;
     
         /// <summary>
         /// This uses the same dispatch and removal rules as the other callbacks in this file.
@@ -812,6 +819,7 @@ namespace GartaTixWASM
         }
         #endregion
         #region UpdateShareMenu
+        private Dictionary<string, UpdateShareMenuOption> bm;
     
         /// <summary>
         /// This uses the same dispatch and removal rules as the other callbacks in this file.
@@ -909,6 +917,7 @@ namespace GartaTixWASM
         }
         #endregion
         #region UpdateVoIPChatMuteConfig
+        private Dictionary<string, UpdateVoIPChatMuteConfigOption> bN;
     
         /// <summary>
         /// This uses the same dispatch and removal rules as the other callbacks in this file.
@@ -1006,6 +1015,7 @@ namespace GartaTixWASM
         }
         #endregion
         #region UpdateGartaTixApp
+        private Dictionary<string, UpdateGartaTixAppOption> bn;
     
         /// <summary>
         /// This uses the same dispatch and removal rules as the other callbacks in this file.
@@ -1103,6 +1113,7 @@ namespace GartaTixWASM
         }
         #endregion
         #region VibrateLong
+        private Dictionary<string, VibrateLongOption> bO;
     
         /// <summary>
         /// This uses the same dispatch and removal rules as the other callbacks in this file.
@@ -1200,6 +1211,7 @@ namespace GartaTixWASM
         }
         #endregion
         #region VibrateShort
+        private Dictionary<string, VibrateShortOption> bo;
     
         /// <summary>
         /// Unlike the other callbacks here, fail is parsed as VibrateShortFailCallbackResult, while
@@ -1300,6 +1312,7 @@ namespace GartaTixWASM
         }
         #endregion
         #region WriteBLECharacteristicValue
+        private Dictionary<string, WriteBLECharacteristicValueOption> bP;
     
         /// <summary>
         /// Results here are parsed as BluetoothError for all three outcomes. The dispatch rules
@@ -1398,6 +1411,7 @@ namespace GartaTixWASM
         }
         #endregion
         #region StartGameLive
+        private Dictionary<string, StartGameLiveOption> bp;
     
         /// <summary>
         /// This uses the same dispatch and removal rules as the other callbacks in this file.
