@@ -440,9 +440,9 @@ namespace GartaTixWASM
             }
 
             string callbackId = GetCallbackId(_stopGyroscopeOptions);
-            // Unlike StartGyroscope, the caller's option object itself is stored, so its callbacks
-            // are cleared in place when results arrive.
-            _stopGyroscopeOptions.Add(callbackId, option);
+            // As in StartGyroscope, a copy holding only the callbacks is stored, so the caller's
+            // option keeps its callbacks when results arrive and can be used again.
+            _stopGyroscopeOptions.Add(callbackId, new StopGyroscopeOption { success = option.success, fail = option.fail, complete = option.complete });
 
             WX_WASM_StopGyroscope(callbackId);
         }
