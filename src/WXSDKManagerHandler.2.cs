@@ -189,9 +189,10 @@ namespace GartaTixWASM
                 string type = callback.eventType;
                 WXChatOnCallbackRes res = JsonMapper.ToObject<WXChatOnCallbackRes>(callback.result);
 
-                // The indexer throws KeyNotFoundException if no listener list exists for this
-                // event type; ?. only guards a null entry.
-                WXChat.OnActionList[type]?.Invoke(res);
+                if (WXChat.OnActionList.ContainsKey(type))
+                {
+                    WXChat.OnActionList[type]?.Invoke(res);
+                }
             }
         }
         #endregion
