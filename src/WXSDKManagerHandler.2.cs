@@ -71,6 +71,64 @@ namespace GartaTixWASM
         #region TCPSocket
 
         private Dictionary<string, WXTCPSocket> _tcpSocketDict = new Dictionary<string, WXTCPSocket>();
+
+        [MonoPInvokeCallback(typeof(TCPSocketOnMessageCallback))]
+        public static void _TCPSocketOnMessageCallback(string instanceID, IntPtr messagePtr, Int32 messageSize, IntPtr localInfoPtr, IntPtr remoteInfoPtr)
+        {
+            if (WXTCPSocket.OnMessageActionList != null && WXTCPSocket.OnMessageActionList.ContainsKey(instanceID))
+            {
+                // The message is copied into a managed array, because the pointer is only known
+                // to be valid for the duration of the call.
+                byte[] message = new byte[messageSize];
+                Marshal.Copy(messagePtr, message, 0, messageSize);
+
+                // Each info is a UTF-8 JSON text, sent only when a listener asked for needInfo.
+                var res = new TCPSocketOnMessageListenerResult
+                {
+                    message = message,
+                    localInfo = localInfoPtr == IntPtr.Zero ? null : JsonMapper.ToObject<TCPSocketInfo>(Marshal.PtrToStringUTF8(localInfoPtr)),
+                    remoteInfo = remoteInfoPtr == IntPtr.Zero ? null : JsonMapper.ToObject<TCPSocketInfo>(Marshal.PtrToStringUTF8(remoteInfoPtr))
+                };
+
+                WXTCPSocket.OnMessageActionList[instanceID]?.Invoke(res);
+            }
+        }
+
+        public void _TCPSocketOnConnectCallback(string msg)
+        {
+            TCPSocketEventCallback(WXTCPSocket.OnConnectActionList, msg);
+        }
+
+        public void _TCPSocketOnCloseCallback(string msg)
+        {
+            TCPSocketEventCallback(WXTCPSocket.OnCloseActionList, msg);
+        }
+
+        public void _TCPSocketOnErrorCallback(string msg)
+        {
+            TCPSocketEventCallback(WXTCPSocket.OnErrorActionList, msg);
+        }
+
+        public void _TCPSocketOnBindWifiCallback(string msg)
+        {
+            TCPSocketEventCallback(WXTCPSocket.OnBindWifiActionList, msg);
+        }
+
+        /// <summary>
+        /// The message's callbackId is the socket's instance id, and res is a GeneralCallbackResult
+        /// as JSON text.
+        /// </summary>
+        private static void TCPSocketEventCallback(Dictionary<string, Action<GeneralCallbackResult>> actionList, string msg)
+        {
+            if (!string.IsNullOrEmpty(msg) && actionList != null)
+            {
+                WXJSCallback data = JsonUtility.FromJson<WXJSCallback>(msg);
+                if (actionList.ContainsKey(data.callbackId))
+                {
+                    actionList[data.callbackId]?.Invoke(JsonMapper.ToObject<GeneralCallbackResult>(data.res));
+                }
+            }
+        }
         #endregion
         #region WXUpdateManager
 

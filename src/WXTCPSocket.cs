@@ -88,9 +88,8 @@ namespace GartaTixWASM
                 }
                 else
                 {
-                    // With no listener given, all handlers are dropped but the key stays, so a
-                    // later OnBindWifi adds to the existing entry and does not register natively
-                    // again.
+                    // With no listener given, all handlers are dropped. The key stays with no
+                    // handler, so a later OnBindWifi registers natively again.
                     OnBindWifiActionList[_instanceID] = null;
                     WX_WASM_OffBindWifi(_instanceID);
                 }
@@ -206,15 +205,15 @@ namespace GartaTixWASM
         {
             if (OnBindWifiActionList == null) OnBindWifiActionList = new Dictionary<string, Action<GeneralCallbackResult>>();
 
-            // Native registration happens only when the key is first added; later listeners join
-            // the existing multicast delegate.
-            if (OnBindWifiActionList.ContainsKey(_instanceID))
+            // Native registration happens when the socket has no handler yet, also after all were
+            // removed; later listeners join the existing multicast delegate.
+            if (OnBindWifiActionList.ContainsKey(_instanceID) && OnBindWifiActionList[_instanceID] != null)
             {
                 OnBindWifiActionList[_instanceID] += listener;
             }
             else
             {
-                OnBindWifiActionList.Add(_instanceID, listener);
+                OnBindWifiActionList[_instanceID] = listener;
                 WX_WASM_OnBindWifi(_instanceID);
             }
         }
@@ -228,13 +227,13 @@ namespace GartaTixWASM
         {
             if (OnCloseActionList == null) OnCloseActionList = new Dictionary<string, Action<GeneralCallbackResult>>();
 
-            if (OnCloseActionList.ContainsKey(_instanceID))
+            if (OnCloseActionList.ContainsKey(_instanceID) && OnCloseActionList[_instanceID] != null)
             {
                 OnCloseActionList[_instanceID] += listener;
             }
             else
             {
-                OnCloseActionList.Add(_instanceID, listener);
+                OnCloseActionList[_instanceID] = listener;
                 WX_WASM_OnClose(_instanceID);
             }
         }
@@ -248,13 +247,13 @@ namespace GartaTixWASM
         {
             if (OnConnectActionList == null) OnConnectActionList = new Dictionary<string, Action<GeneralCallbackResult>>();
 
-            if (OnConnectActionList.ContainsKey(_instanceID))
+            if (OnConnectActionList.ContainsKey(_instanceID) && OnConnectActionList[_instanceID] != null)
             {
                 OnConnectActionList[_instanceID] += listener;
             }
             else
             {
-                OnConnectActionList.Add(_instanceID, listener);
+                OnConnectActionList[_instanceID] = listener;
                 WX_WASM_OnConnect(_instanceID);
             }
         }
@@ -268,13 +267,13 @@ namespace GartaTixWASM
         {
             if (OnErrorActionList == null) OnErrorActionList = new Dictionary<string, Action<GeneralCallbackResult>>();
 
-            if (OnErrorActionList.ContainsKey(_instanceID))
+            if (OnErrorActionList.ContainsKey(_instanceID) && OnErrorActionList[_instanceID] != null)
             {
                 OnErrorActionList[_instanceID] += listener;
             }
             else
             {
-                OnErrorActionList.Add(_instanceID, listener);
+                OnErrorActionList[_instanceID] = listener;
                 WX_WASM_OnError(_instanceID);
             }
         }
@@ -288,15 +287,15 @@ namespace GartaTixWASM
         {
             if (OnMessageActionList == null) OnMessageActionList = new Dictionary<string, Action<TCPSocketOnMessageListenerResult>>();
 
-            // needInfo is passed to the native side only on the first subscription; later calls
-            // with a different value have no effect.
-            if (OnMessageActionList.ContainsKey(_instanceID))
+            // needInfo is passed to the native side only when the socket has no handler yet;
+            // later calls with a different value have no effect.
+            if (OnMessageActionList.ContainsKey(_instanceID) && OnMessageActionList[_instanceID] != null)
             {
                 OnMessageActionList[_instanceID] += listener;
             }
             else
             {
-                OnMessageActionList.Add(_instanceID, listener);
+                OnMessageActionList[_instanceID] = listener;
                 WX_WASM_OnMessage(_instanceID, needInfo);
             }
         }
