@@ -19,7 +19,7 @@ namespace GartaTixWASM.Tests
             return "{\"callbackId\":\"" + id + "\",\"type\":\"" + type + "\",\"res\":\"" + res.Replace("\"", "\\\"") + "\"}";
         }
 
-        private static string ErrMsg(string errMsg)
+        internal static string ErrMsg(string errMsg)
         {
             return "{\"errMsg\":\"" + errMsg + "\"}";
         }

@@ -30,7 +30,7 @@ namespace GartaTixWASM.Tests
 
         private static string Event(string instanceID, string errMsg)
         {
-            return AsyncCallTests.Reply(instanceID, "", "{\"errMsg\":\"" + errMsg + "\"}");
+            return AsyncCallTests.Reply(instanceID, "", AsyncCallTests.ErrMsg(errMsg));
         }
 
         #region Message
